@@ -164,8 +164,7 @@ public class charactercon : MonoBehaviour
        {
            if (isgrounded == false)
            {
-               // Drop reuses jumpforce, so the downward speed always equals the jump speed.
-               rb.velocity = Vector2.down * jumpforce;
+               rb.velocity = Vector2.down * downforce;
            }
        }
 

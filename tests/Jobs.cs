@@ -40,6 +40,7 @@ public class Jobs
         Assert.Contains("player (-1.1, 0.5)", Then("left", "2 leftshift"));
         Assert.Contains("player (2, 0.5) v(100, 0)", Play(1, "2 leftshift"));
         Assert.Contains("v(0, 0)", Then("s"));
+        Assert.Contains("v(0, -8)", Play(1, "2 space", "s"));
     }
 
     [Fact]
