@@ -48,6 +48,7 @@ public class pausemenu : MonoBehaviour
     {
         // Restore time before reloading, or the reloaded scene starts frozen.
         Time.timeScale = 1f;
+        Gameispause = false;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 

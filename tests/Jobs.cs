@@ -94,6 +94,7 @@ public class Jobs
         Assert.EndsWith("timer 0:0.0 | paused True | made:", Play(1, "escape", "10 right"));
         Assert.EndsWith("timer 0:0.2 | paused False | made:", Then("escape", "10 right"));
         Assert.EndsWith("timer 0:0.2 | paused False | made:", Then("escape", "retry", "10 right"));
+        Assert.EndsWith("paused True | made:", Then("escape"));
         Assert.Equal("quit", Then("quit"));
     }
 
