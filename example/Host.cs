@@ -41,7 +41,7 @@ public static class Host
         foreach (var player in Object.FindObjectsOfType<charactercon>()) report += $" | bat {player.bat} jumps {player.jumps} speed {player.speed}";
         foreach (var text in Object.FindObjectsOfType<Text>()) report += $" | timer {text.text}";
         foreach (var menu in Object.FindObjectsOfType<pausemenu>()) report += $" | paused {menu.pausemenuUI.activeSelf}";
-        return report + " | made:" + string.Concat(Engine.objects.Where(o => o.name.EndsWith("(Clone)")).Select(o => $" {o.name}{o.GetComponent<Rigidbody>()?.velocity}"));
+        return report + " | made:" + string.Concat(Engine.objects.Where(o => o.name.EndsWith("(Clone)")).Select(o => $" {o.name}"));
     }
 
     static GameObject Box(string name, float x, float y = .5f, float width = 1, float height = 1, bool isTrigger = true, int layer = 0, string tag = "Untagged")
@@ -100,8 +100,9 @@ public static class Host
         player.anim = player.GetComponent<Animator>();
         player.battery = new GameObject("gauge").AddComponent<Slider>();
         player.batterr = Box("battery", -6, tag: "bat");
-        (player.part, player.jumppart, player.rip, player.orbl) = (new("part"), new("jumppart"), new("rip"), new("orbl"));
-        player.orbl.AddComponent<Rigidbody>();
+        (player.part, player.jumppart, player.rip, player.orbl) = (new("part"), new("jumppart"), new("rip"), Box("orbl", 0));
+        player.orbl.AddComponent<Rigidbody2D>();
+        Object.Destroy(player.orbl); // a prefab, out of the scene
         new GameObject("pausemenu").AddComponent<pausemenu>().pausemenuUI = new GameObject("panel");
         new GameObject("timer").AddComponent<timer>().timertxt = new GameObject("text").AddComponent<Text>();
     }

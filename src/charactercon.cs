@@ -124,7 +124,7 @@ public class charactercon : MonoBehaviour
            {
                GameObject orbll;
                orbll = Instantiate(orbl, transform.position, transform.rotation);
-               orbll.GetComponent<Rigidbody>().AddForce(transform.right * 500);
+               orbll.GetComponent<Rigidbody2D>().AddForce(transform.right * 500);
                bat = bat - 20;
            }
        }

@@ -125,13 +125,6 @@ public class Rigidbody2D : Component
     public void AddForce(Vector2 f) => force += f;
 }
 
-// The orb's 3D body, not simulated: a force changes its velocity as one step would.
-public class Rigidbody : Component
-{
-    public Vector2 velocity;
-    public void AddForce(Vector2 f) => velocity += f * Engine.step;
-}
-
 public class Collider2D : Component { public Vector2 size = new(1, 1); public bool isTrigger; } // a box about the position
 
 public class Animator : Component // nothing is animated

@@ -55,9 +55,8 @@ public class Jobs
     [Fact]
     public void Orbs()
     {
-        Assert.EndsWith("made: orbl(Clone)(10, 0)", Play(1, "m"));
-        Assert.Equal(80, Player.bat);
-        Assert.EndsWith("orbl(Clone)(-10, 0)", Play(1, "left", "m", "m", "m", "m", "m", "m"));
+        Assert.Contains("orbl(Clone) (0.2, 1.5) v(10, 0) | bat 80", Play(1, "m", ""));
+        Assert.Contains("orbl(Clone) (-1.1, 1.5) v(-10, 0)", Play(1, "left", "m", "m", "m", "m", "m", "m"));
         Assert.Equal((0f, 5), (Player.bat, Count("orbl(Clone)")));
     }
 
