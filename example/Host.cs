@@ -92,7 +92,7 @@ public static class Host
         Box("pad", -3, layer: 10);
         Box("spikes", -9, layer: 9);
         var player = Body<charactercon>("player");
-        (player.speed, player.jumpforce, player.downforce, player.dashspeed, player.checkrad) = (5, 5, 8, 5000, .05f);
+        (player.speed, player.jumpforce, player.downforce, player.dashspeed, player.checkrad) = (5, 5, 8, 1000, .05f);
         player.groundcheck = Child(player, "groundcheck", 0, -.5f);
         player.mid = Child(player, "mid", 0, 0);
         player.spawn = Child(player, "spawn", -.6f, 0);

@@ -59,7 +59,11 @@ public class charactercon : MonoBehaviour
        moveinp = Input.GetAxis("Horizontal");
 
        anim.SetFloat("horizontal", Mathf.Abs(moveinp));
-       rb.velocity = new Vector2(moveinp * speed, rb.velocity.y);
+       // A dash keeps its speed until landing or a jump.
+       if (dsh == false)
+       {
+           rb.velocity = new Vector2(moveinp * speed, rb.velocity.y);
+       }
 
        if (facingRight == false && moveinp > 0)
        {

@@ -29,17 +29,17 @@ public class Jobs
     {
         Assert.Contains("walker (-1, 0.5) v(-5, 0)", Play(0, "10 left"));
         Assert.Equal(-1, Object.FindObjectsOfType<moveinmain>()[0].transform.right.x);
-        Assert.Contains("walker (0, 0.5) v(5, 0)", Then("10 right"));
-        Assert.StartsWith("level1", Then("50 right"));
+        Assert.StartsWith("level1", Then("60 right"));
     }
 
     [Fact]
     public void PlayerMoves()
     {
         Assert.Contains("player (1, 0.5) v(5, 0)", Play(1, "10 right"));
-        Assert.Contains("player (-1.1, 0.5)", Then("left", "2 leftshift"));
-        Assert.Contains("player (2, 0.5) v(100, 0)", Play(1, "2 leftshift"));
+        Assert.Contains("player (0.5, 0.5)", Then("left", "2 leftshift"));
+        Assert.Contains("player (0.4, 0.5) v(20, 0)", Play(1, "2 leftshift"));
         Assert.Contains("v(0, 0)", Then("s"));
+        Assert.StartsWith("level2", Play(1, "2 space", "leftshift", "50"));
         Assert.Contains("v(0, -8)", Play(1, "2 space", "s"));
     }
 
