@@ -107,6 +107,11 @@ public class charactercon : MonoBehaviour
            dead();
        }
 
+       if (pausemenu.Gameispause)
+       {
+           return;
+       }
+
        if (Input.GetKeyDown(KeyCode.LeftShift))
        {
            if (facingRight == true)
