@@ -131,9 +131,7 @@ public class charactercon : MonoBehaviour
            // -8.
            if (bat > 0)
            {
-               GameObject orbll;
-               orbll = Instantiate(orbl, transform.position, transform.rotation);
-               orbll.GetComponent<Rigidbody2D>().AddForce(transform.right * 500);
+               Instantiate(orbl, transform.position, transform.rotation).GetComponent<Rigidbody2D>().AddForce(transform.right * 500);
                bat = bat - 20;
            }
        }
@@ -239,8 +237,7 @@ public class charactercon : MonoBehaviour
    void nextlvl()
    {
        // The next build index must exist; on the last scene this load has no level to go to.
-       int buildindex = SceneManager.GetActiveScene().buildIndex + 1;
-       SceneManager.LoadScene(buildindex);
+       SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
    }
 
    

@@ -63,8 +63,7 @@ public class moveinmain : MonoBehaviour
    }
    void nextlvl()
    {
-       int buildindex = SceneManager.GetActiveScene().buildIndex + 1;
-       SceneManager.LoadScene(buildindex);
+       SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
    }
 
 
