@@ -33,7 +33,7 @@ public class charactercon : MonoBehaviour
    public bool traptouch;
    public Animator anim;
    public bool jump =true;
-   bool bater;
+   bool batterytouch;
    public Transform mid;
    public GameObject batterr;
    public bool stick;
@@ -53,7 +53,7 @@ public class charactercon : MonoBehaviour
        isgrounded = Physics2D.OverlapCircle(groundcheck.position, checkrad, theground);
        traptouch = Physics2D.OverlapCircle(mid.position, checkrad, traps) || Physics2D.OverlapCircle(groundcheck.position, checkrad, traps);
 
-       bater = Physics2D.OverlapCircle(groundcheck.position, checkrad, batter);
+       batterytouch = Physics2D.OverlapCircle(groundcheck.position, checkrad, batter);
 
 
        moveinp = Input.GetAxis("Horizontal");
@@ -85,7 +85,7 @@ public class charactercon : MonoBehaviour
 
 
 
-       if (bater)
+       if (batterytouch)
        {
            bat = 100;
        }
@@ -183,7 +183,7 @@ public class charactercon : MonoBehaviour
    {
        if (collision.tag == "bat")
        {
-           better();
+           recharge();
        }
 
        if (collision.tag == "nextlvl")
@@ -227,7 +227,7 @@ public class charactercon : MonoBehaviour
    {
        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
    }
-   void better()
+   void recharge()
    {
        bat = 100;
 
